@@ -1,0 +1,9 @@
+using System.Xml.Linq;
+
+namespace RegisterService.Form.Fill
+{
+    interface IFill
+    {
+        XElement Fill();
+    }
+}

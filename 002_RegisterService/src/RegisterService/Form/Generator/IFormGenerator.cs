@@ -1,0 +1,7 @@
+namespace RegisterService.Form.Generator
+{
+    interface IFormGenerator
+    {
+        string Generate();
+    }
+}

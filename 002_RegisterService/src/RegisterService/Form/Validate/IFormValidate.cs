@@ -1,0 +1,7 @@
+namespace RegisterService.Form.Validate
+{
+    interface IFormValidate
+    {
+        string Validate();
+    }
+}

@@ -1,0 +1,24 @@
+using System.Xml.Linq;
+using System.Web.Mvc;
+
+namespace RegisterService.Form.Validate
+{
+    class MultiSelectValidate : BaseForm, IFormValidate
+    {
+        private FormCollection _collection;
+        public MultiSelectValidate(XElement element, FormCollection collection)
+            : base(element)
+        {
+            _collection = collection;
+        }
+
+
+        public string Validate()
+        {
+            string s = "";
+            string text = _collection[base.FieldName()];
+            if (string.IsNullOrEmpty(text) && base.IsRequired()) s = ShowText() + "未選擇";
+            return s;
+        }
+    }
+}
