@@ -29,7 +29,7 @@ namespace MixForActivity201888.Controllers
       if (member != null)
       {
         //取得會員資料表需要的資料
-        var service = new MemberService();
+        var service = new MixForActivity201888.Service.MemberService();
 
         MemberProfile memberprofile = service.GetMember(member.MemberID);
 
@@ -72,7 +72,7 @@ namespace MixForActivity201888.Controllers
         return Json(new { Status = false, Message = "nologin" });
       }
       //取得會員資料表需要的資料
-      var service = new MemberService();
+      var service = new MixForActivity201888.Service.MemberService();
 
       MemberProfile memberprofile = service.GetMember(member.MemberID);
 

@@ -3,8 +3,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data.Entity;
-using System.Data.SqlClient;
+using Mono.Data.Sqlite;
 using RegisterService.Mail;
+using System.Xml.Linq;
 
 namespace RegisterService
 {
@@ -51,12 +52,8 @@ namespace RegisterService
         {
             using (RegisterContext context = new RegisterContext())
             {
-                string sql = @"  select count(*) from register 
-                                where groupid = @groupid and isdelete = 0
-                                and cast(Fields as xml).exist('/Field/EMail/text()[contains(.,sql:variable(""@email""))]') = 1 
-                            ";
-                int count = context.Database.SqlQuery<int>(sql, new SqlParameter("@groupid",groupid), new SqlParameter("@email", email ?? string.Empty)).Single();
-                return count > 0;
+                return context.Registers.Where(o => o.GroupID == groupid && !o.IsDelete).Select(o => o.Fields).ToList()
+                    .Any(o => IsFieldTextContains(o, "EMail", email ?? string.Empty));
             }
         }
 
@@ -64,12 +61,8 @@ namespace RegisterService
         {
             using (RegisterContext context = new RegisterContext())
             {
-                string sql = @" select count(*) from register 
-                                where groupid = @groupid and isdelete = 0
-                                and cast(Fields as xml).exist('/Field/Mobile/text()[contains(.,sql:variable(""@mobile""))]') = 1 
-                            ";
-                int count = context.Database.SqlQuery<int>(sql, new SqlParameter("@groupid",groupid), new SqlParameter("@mobile", mobile ?? string.Empty)).Single();
-                return count > 0;
+                return context.Registers.Where(o => o.GroupID == groupid && !o.IsDelete).Select(o => o.Fields).ToList()
+                    .Any(o => IsFieldTextContains(o, "Mobile", mobile ?? string.Empty));
             }
         }
 
@@ -87,12 +80,8 @@ namespace RegisterService
         {
             using (RegisterContext context = new RegisterContext())
             {
-                string sql = @" select count(*) from register 
-                                where groupid in (select groupid from sessiongroup where sessionid = @sessionid) and isdelete = 0
-                                and cast(Fields as xml).exist('/Field/*[local-name()=sql:variable(""@fieldname"")]/text()[contains(.,sql:variable(""@fielddata""))]') = 1 
-                            ";
-                int count = context.Database.SqlQuery<int>(sql, new SqlParameter("@sessionid", sessionid), new SqlParameter("@fieldname", fieldname ?? string.Empty), new SqlParameter("@fielddata", fielddata ?? string.Empty)).Single();
-                return count > 0;
+                return context.Registers.Where(o => o.SessionGroup.SessionID == sessionid && !o.IsDelete).Select(o => o.Fields).ToList()
+                    .Any(o => IsFieldTextContains(o, fieldname, fielddata ?? string.Empty));
             }
         }
 
@@ -103,7 +92,7 @@ namespace RegisterService
                 string sql = @" select count(*) from register 
                                 where groupid in (select groupid from sessiongroup where sessionid = @sessionid) and isdelete = 0 and memberid = @memberid                                
                             ";
-                int count = context.Database.SqlQuery<int>(sql,new SqlParameter("@sessionid",sessionid),new SqlParameter("@memberid",memberid)).Single();
+                int count = context.Database.SqlQuery<int>(sql,new SqliteParameter("@sessionid",sessionid),new SqliteParameter("@memberid",memberid)).Single();
                 return count > 0;
             }
         }
@@ -201,13 +190,13 @@ namespace RegisterService
         {
             using (RegisterContext context = new RegisterContext())
             {
-                string sql = @" select cast(convert(char(10),CreateDate,111) as date) as 'date', Count(*) as 'count' 
+                string sql = @" select date(CreateDate) as 'date', Count(*) as 'count' 
                                 from Register where groupid = @groupid and isdelete = 0
-                                group by convert(char(10),CreateDate,111) 
+                                group by date(CreateDate) 
                                 order by 1                               
                             ";
 
-                return context.Database.SqlQuery<DateReport>(sql,new SqlParameter("@groupid", groupid)).ToList();
+                return context.Database.SqlQuery<DateReport>(sql,new SqliteParameter("@groupid", groupid)).ToList();
             }
         }
 
@@ -215,26 +204,16 @@ namespace RegisterService
         {
             using (RegisterContext context = new RegisterContext())
             {
-                string sql = @" select a.*, isnull(b.count,0) as 'count' from (
-                                    select m.c.value('@value', 'nvarchar(max)') as value,
-		                                 m.c.value('.', 'nvarchar(max)') as name
-                                    from (
-	                                   select cast(isnull(sg.Fields,s.Fields)as xml) as fields from SessionGroup sg
-	                                   join session s on sg.SessionID = s.SessionID
-	                                   where sg.groupid = @groupid
-                                    ) s outer apply s.fields.nodes('Field/*[local-name()=sql:variable(""@fieldname"")]/Option') as m(c)
-                                ) a left join (
-                                    select value,count(*) as 'count' from (
-	                                   select m.c.value('@value', 'nvarchar(max)') as value	   
-	                                    from (
-		                                  select cast(fields as XML) as fields
-		                                  from Register where groupid = @groupid and isdelete = 0
-	                                   ) s outer apply s.fields.nodes('Field/*[local-name()=sql:variable(""@fieldname"")]/Option') as m(c)
-                                    ) a group by value
-                                ) b on a.value = b.value
-                                order by 1                        
-                            ";                            
-                return context.Database.SqlQuery<FieldStatistics>(sql, new SqlParameter("@groupid", groupid), new SqlParameter("@fieldname", fieldname ?? string.Empty)).ToList();
+                var group = context.SessionGroups.Where(o => o.GroupID == groupid).Include(o => o.Session).FirstOrDefault();
+                if (group == null)
+                    return new List<FieldStatistics>();
+
+                var values = context.Registers.Where(o => o.GroupID == groupid && !o.IsDelete).Select(o => o.Fields).ToList()
+                    .SelectMany(o => FieldOptions(o, fieldname)).Select(o => (string)o.Attribute("value")).ToList();
+
+                return FieldOptions(group.Fields ?? group.Session.Fields, fieldname)
+                    .Select(o => new FieldStatistics { Value = (string)o.Attribute("value"), Name = o.Value, Count = values.Count(p => p == (string)o.Attribute("value")) })
+                    .OrderBy(o => o.Value).ToList();
             }
         }
 
@@ -243,11 +222,8 @@ namespace RegisterService
         {
             using (RegisterContext context = new RegisterContext())
             {
-                string sql = @" select 
-                                cast(Fields as XML).value('(/Field/*[local-name()=sql:variable(""@fieldname"")])[1]','nvarchar(max)') as 'value'
-                                from Register where regno = @regno                         
-                            ";
-                var list = context.Database.SqlQuery<string>(sql, new SqlParameter("@regno", regno), new SqlParameter("@fieldname", fieldname ?? string.Empty)).ToList();
+                var list = context.Registers.Where(o => o.RegNO == regno).Select(o => o.Fields).ToList()
+                    .Select(o => (string)FieldElement(o, fieldname)).ToList();
                 if (list.Count == 0)
                     throw new Exception("無指定資料");
 
@@ -259,32 +235,37 @@ namespace RegisterService
         {
             using (RegisterContext context = new RegisterContext())
             {
-                string sql = @" declare @value nvarchar(max)
-                                DECLARE @fields NVARCHAR(max);
-                                DECLARE @xml XML;
-
-                                select @fields = fields from Register where regno = @regno                                
-
-                                SET @xml = CAST(@fields AS XML);
-
-                                set @value = @xml.value('(/Field/*[local-name()=sql:variable(""@fieldname"")])[1]','nvarchar(max)')
-
-                                if len(@value) > 0 
-                                begin 
-                                    set @xml.modify('replace value of (/Field/*[local-name()=sql:variable(""@fieldname"")]/text())[1] with sql:variable(""@newvalue"")')
-                                end 
-                                else 
-                                begin
-                                    set @xml.modify('insert text{sql:variable(""@newvalue"")} into (/Field/*[local-name()=sql:variable(""@fieldname"")])[1]')
-                                end                                                             
-
-                                update Register  
-                                SET 
-                                   fields = cast(@xml as nvarchar(max))
-                                where regno = @regno ";
-                context.Database.ExecuteSqlCommand(sql, new SqlParameter("@regno", regno), new SqlParameter("@fieldname", fieldname ?? string.Empty), new SqlParameter("@newvalue", value ?? string.Empty));
+                foreach (var item in context.Registers.Where(o => o.RegNO == regno).ToList())
+                {
+                    XElement field = FieldElement(item.Fields, fieldname);
+                    if (field != null)
+                    {
+                        field.Value = value ?? string.Empty;
+                        item.Fields = field.Parent.ToString();
+                    }
+                }
+                context.SaveChanges();
             }
         }
 
+        /// <summary>
+        /// Fields 裡名為 fieldname 的第一個欄位
+        /// </summary>
+        private static XElement FieldElement(string fields, string fieldname)
+        {
+            return XElement.Parse(fields).Elements().FirstOrDefault(o => o.Name.LocalName == fieldname);
+        }
+
+        private static bool IsFieldTextContains(string fields, string fieldname, string value)
+        {
+            XElement field = FieldElement(fields, fieldname);
+            return field != null && field.Nodes().OfType<XText>().Any(o => o.Value.Contains(value));
+        }
+
+        private static IEnumerable<XElement> FieldOptions(string fields, string fieldname)
+        {
+            XElement field = FieldElement(fields, fieldname);
+            return field == null ? Enumerable.Empty<XElement>() : field.Elements("Option");
+        }
     }
 }

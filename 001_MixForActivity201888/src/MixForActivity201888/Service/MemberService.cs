@@ -1,6 +1,6 @@
 using MixForActivity201888.Models;
 using System.Data.Entity;
-using System.Data.SqlClient;
+using Mono.Data.Sqlite;
 using System.Linq;
 
 namespace MixForActivity201888.Service
@@ -16,7 +16,7 @@ namespace MixForActivity201888.Service
                                 from HS_MemberProfile where memberid = @memberid";
 
         return context.Database.SqlQuery<MemberProfile>(sql
-          , new SqlParameter("memberid", memberid)).FirstOrDefault();
+          , new SqliteParameter("@memberid", memberid)).FirstOrDefault();
 
       }
     }
