@@ -21,7 +21,6 @@ namespace RegisterService.Helper
                 SmtpClient c = new SmtpClient();
                 c.Host = mailhost;
                 c.Port = 25;
-                c.UseDefaultCredentials = true;
                 c.Send(message);
             }
         }

@@ -1,0 +1,1 @@
+<%@ Application Inherits="MixForActivity201888.MvcApplication" Language="C#" %>
