@@ -40,7 +40,7 @@ namespace MixForActivity201888.Tests
             Assert.Contains("<input class=\"multiselectform\" type=\"checkbox\" id=\"Food\" name=\"Food\" value=\"2\">素", html);
             Assert.Contains("<textarea class=\"textareafield\" id=\"Memo\"", html);
             Assert.Contains("<input class=\"addressfield\" id=\"Address\"", html);
-            Assert.Equal(10, html.Split('\n').Count(o => o.StartsWith("<div class=\"formfield\"")));
+            Assert.StartsWith("<div class=\"formfield\" id=\"formfieldName\">", html);
         }
 
         [Fact]

@@ -183,8 +183,9 @@ update SessionGroup set [Limit] = 0 where GroupID = 105;", Member);
             Assert.Equal("ming@example.com", member.Email);
 
             MemberHelper.Logout();
+            Assert.Contains("profile", HttpContext.Current.Response.Cookies.AllKeys);
             HttpCookie sent = HttpContext.Current.Response.Cookies["profile"];
-            Assert.True(sent.Expires < DateTime.Now);
+            Assert.True(sent.Expires < DateTime.Now.AddMonths(-6) && sent.Expires > DateTime.Now.AddYears(-2));
 
             Controller("uid=bad&mid=bad&uname=bad&unick=bad&em=bad");
             Assert.Null(MemberHelper.GetMember());

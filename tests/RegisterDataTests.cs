@@ -140,6 +140,7 @@ insert into SessionGroup (GroupID, SessionID, GroupName, [Limit], Fields) values
 
             Assert.True(service.IsSessionEMailExist("cat@example.com", 10));
             Assert.False(service.IsSessionEMailExist("eve@example.com", 10));
+            Assert.False(service.IsSessionEMailExist("del@example.com", 10));
             Assert.True(service.IsSessionMobileExist("0955555555", 11));
             Assert.False(service.IsSessionFieldDataExist("Name", "0955555555", 11));
             Assert.True(service.IsMemberExist(10, 73));
