@@ -27,20 +27,20 @@ namespace NorviNoUtility.Member
             if (cookie == null || string.IsNullOrEmpty(cookie.Value))
                 return null;
 
-            var values = cookie.Value.Split('&').Select(o => o.Split(new[] { '=' }, 2))
-                .ToDictionary(o => o[0], o => o.Length > 1 ? HYHelper2017.StringHelper.decrypt(o[1], key) : null);
+            string[] names = { "uid", "mid", "uname", "unick", "em" };
+            var values = names.Select(name => cookie.Value.Split('&').Where(o => o.StartsWith(name + "="))
+                .Select(o => HYHelper2017.StringHelper.decrypt(o.Substring(name.Length + 1), key)).FirstOrDefault()).ToArray();
             int memberid;
-            if (!new[] { "uid", "mid", "uname", "unick", "em" }.All(o => values.ContainsKey(o) && values[o] != null && values[o].Item1)
-                || !int.TryParse(values["mid"].Item2, out memberid))
+            if (values.Any(o => o == null || !o.Item1) || !int.TryParse(values[1].Item2, out memberid))
                 return null;
 
             return new WebMember
             {
-                Account = values["uid"].Item2,
+                Account = values[0].Item2,
                 MemberID = memberid,
-                UserName = values["uname"].Item2,
-                NickName = values["unick"].Item2,
-                Email = values["em"].Item2
+                UserName = values[2].Item2,
+                NickName = values[3].Item2,
+                Email = values[4].Item2
             };
         }
     }
