@@ -60,6 +60,7 @@ insert into SessionGroup (GroupID, SessionID, GroupName, [Limit], Fields) values
             var groups = activity.Sessions.SelectMany(o => o.SessionGroups).OrderBy(o => o.GroupID).ToList();
             Assert.Equal(new[] { 103, 104, 105 }, groups.Select(o => o.GroupID));
             Assert.Equal(new int?[] { 3, 1, 1 }, groups.Select(o => o.CurrentRegister));
+            Assert.Null(service.GetActivity(2));
         }
 
         [Fact]
@@ -78,6 +79,8 @@ insert into SessionGroup (GroupID, SessionID, GroupName, [Limit], Fields) values
             var group = regservice.GetSessionGroup(103);
             Assert.Equal("親子活動", group.Session.Activity.ActivityName);
             Assert.Equal(3, group.CurrentRegister);
+            Assert.Null(service.GetSession(99));
+            Assert.Null(regservice.GetSessionGroup(999));
         }
 
         [Fact]
@@ -132,7 +135,10 @@ insert into SessionGroup (GroupID, SessionID, GroupName, [Limit], Fields) values
         {
             var service = SeedRegistrations();
 
-            Assert.True(service.IsSessionGroupEMailExist("ben@example", 103));
+            Assert.True(service.IsSessionGroupEMailExist("ben@example.com", 103));
+            Assert.False(service.IsSessionGroupEMailExist("ben@example", 103));
+            Assert.False(service.IsSessionGroupEMailExist("", 103));
+            Assert.False(service.IsSessionGroupMobileExist(null, 103));
             Assert.False(service.IsSessionGroupEMailExist("cat@example.com", 103));
             Assert.False(service.IsSessionGroupEMailExist("del@example.com", 103));
             Assert.True(service.IsSessionGroupMobileExist("0922222222", 103));
@@ -143,6 +149,7 @@ insert into SessionGroup (GroupID, SessionID, GroupName, [Limit], Fields) values
             Assert.False(service.IsSessionEMailExist("del@example.com", 10));
             Assert.True(service.IsSessionMobileExist("0955555555", 11));
             Assert.False(service.IsSessionFieldDataExist("Name", "0955555555", 11));
+            Assert.False(service.IsSessionMobileExist("55555555", 11));
             Assert.True(service.IsMemberExist(10, 73));
             Assert.False(service.IsMemberExist(10, 75));
             Assert.False(service.IsMemberExist(10, 76));

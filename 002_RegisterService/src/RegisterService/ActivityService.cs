@@ -24,7 +24,8 @@ namespace RegisterService
             using (RegisterContext context = new RegisterContext())
             {
                 var item = context.Activities.Where(o => !o.IsDelete && o.ActivityID == id).Include(o => o.Sessions.Select(p => p.SessionGroups)).FirstOrDefault();
-                item.Sessions.SelectMany(o => o.SessionGroups).ToList()
+                if (item != null)
+                    item.Sessions.SelectMany(o => o.SessionGroups).ToList()
                     .ForEach(o => o.CurrentRegister = context.Registers.Where(p => p.GroupID == o.GroupID && !p.IsDelete).Count());
                 return item;
             }

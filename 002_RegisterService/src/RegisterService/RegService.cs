@@ -25,7 +25,8 @@ namespace RegisterService
             using (RegisterContext context = new RegisterContext())
             {
                 var item = context.SessionGroups.Where(o => o.GroupID == groupid).Include(o => o.Session.Activity).FirstOrDefault();
-                item.CurrentRegister = context.Registers.Where(o => o.GroupID == groupid && !o.IsDelete).Count();
+                if (item != null)
+                    item.CurrentRegister = context.Registers.Where(o => o.GroupID == groupid && !o.IsDelete).Count();
                 return item;
             }
         }
@@ -53,7 +54,7 @@ namespace RegisterService
             using (RegisterContext context = new RegisterContext())
             {
                 return context.Registers.Where(o => o.GroupID == groupid && !o.IsDelete).Select(o => o.Fields).ToList()
-                    .Any(o => IsFieldTextContains(o, "EMail", email ?? string.Empty));
+                    .Any(o => IsFieldTextEquals(o, "EMail", email ?? string.Empty));
             }
         }
 
@@ -62,7 +63,7 @@ namespace RegisterService
             using (RegisterContext context = new RegisterContext())
             {
                 return context.Registers.Where(o => o.GroupID == groupid && !o.IsDelete).Select(o => o.Fields).ToList()
-                    .Any(o => IsFieldTextContains(o, "Mobile", mobile ?? string.Empty));
+                    .Any(o => IsFieldTextEquals(o, "Mobile", mobile ?? string.Empty));
             }
         }
 
@@ -81,7 +82,7 @@ namespace RegisterService
             using (RegisterContext context = new RegisterContext())
             {
                 return context.Registers.Where(o => o.SessionGroup.SessionID == sessionid && !o.IsDelete).Select(o => o.Fields).ToList()
-                    .Any(o => IsFieldTextContains(o, fieldname, fielddata ?? string.Empty));
+                    .Any(o => IsFieldTextEquals(o, fieldname, fielddata ?? string.Empty));
             }
         }
 
@@ -256,10 +257,10 @@ namespace RegisterService
             return XElement.Parse(fields).Elements().FirstOrDefault(o => o.Name.LocalName == fieldname);
         }
 
-        private static bool IsFieldTextContains(string fields, string fieldname, string value)
+        private static bool IsFieldTextEquals(string fields, string fieldname, string value)
         {
             XElement field = FieldElement(fields, fieldname);
-            return field != null && field.Nodes().OfType<XText>().Any(o => o.Value.Contains(value));
+            return field != null && field.Nodes().OfType<XText>().Any(o => o.Value == value);
         }
 
         private static IEnumerable<XElement> FieldOptions(string fields, string fieldname)

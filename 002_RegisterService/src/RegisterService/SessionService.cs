@@ -27,7 +27,8 @@ namespace RegisterService
             {
                 var item = context.Sessions.Where(o => o.SessionID == sessionid).Include(o=>o.SessionGroups).SingleOrDefault();
 
-                item.SessionGroups.ToList()
+                if (item != null)
+                    item.SessionGroups.ToList()
                     .ForEach(o => o.CurrentRegister = context.Registers.Where(p => p.GroupID == o.GroupID && !p.IsDelete).Count());
 
                 return item;
