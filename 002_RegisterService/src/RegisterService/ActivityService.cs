@@ -26,7 +26,7 @@ namespace RegisterService
                 var item = context.Activities.Where(o => !o.IsDelete && o.ActivityID == id).Include(o => o.Sessions.Select(p => p.SessionGroups)).FirstOrDefault();
                 if (item != null)
                     item.Sessions.SelectMany(o => o.SessionGroups).ToList()
-                    .ForEach(o => o.CurrentRegister = context.Registers.Where(p => p.GroupID == o.GroupID && !p.IsDelete).Count());
+                        .ForEach(o => o.CurrentRegister = context.Registers.Where(p => p.GroupID == o.GroupID && !p.IsDelete).Count());
                 return item;
             }
         }

@@ -29,7 +29,7 @@ namespace RegisterService
 
                 if (item != null)
                     item.SessionGroups.ToList()
-                    .ForEach(o => o.CurrentRegister = context.Registers.Where(p => p.GroupID == o.GroupID && !p.IsDelete).Count());
+                        .ForEach(o => o.CurrentRegister = context.Registers.Where(p => p.GroupID == o.GroupID && !p.IsDelete).Count());
 
                 return item;
             }
