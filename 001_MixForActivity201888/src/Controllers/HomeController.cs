@@ -85,8 +85,7 @@ namespace MixForActivity201888.Controllers
       collection.Add("EMail", member.Email);
       collection.Add("MobilePhone", memberprofile.MobilePhone);
 
-      SessionGroup sessiongroup = regservice.GetSessionGroup(sessionid)
-        ;
+      SessionGroup sessiongroup = regservice.GetSessionGroup(sessionid);
 
       if (sessiongroup.RegStartDate.HasValue && DateTime.Now < sessiongroup.RegStartDate.Value)
       {
@@ -106,7 +105,7 @@ namespace MixForActivity201888.Controllers
         }
         else
         {
-          XElement xele = System.Xml.Linq.XElement.Parse(
+          XElement xele = XElement.Parse(
             string.IsNullOrEmpty(sessiongroup.Fields) ? sessiongroup.Session.Fields : sessiongroup.Fields);
 
           RegisterService.Form.Validate.ValidateResult validateresult = FormHelper.FieldsValidate(xele, collection);
