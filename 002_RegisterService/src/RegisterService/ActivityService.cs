@@ -13,9 +13,7 @@ namespace RegisterService
         {
             using (RegisterContext context = new RegisterContext())
             {
-                var list = context.Activities.Where(o=>!o.IsDelete).Include(o => o.Sessions).ToList();
-
-                return list.ToList();
+                return context.Activities.Where(o=>!o.IsDelete).Include(o => o.Sessions).ToList();
             }
         }
 

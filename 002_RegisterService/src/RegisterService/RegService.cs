@@ -15,8 +15,7 @@ namespace RegisterService
         {
             using (RegisterContext context = new RegisterContext())
             {
-                var item = context.Sessions.Where(o => o.SessionID == sessionid).Include(o => o.SessionGroups).FirstOrDefault();
-                return item;
+                return context.Sessions.Where(o => o.SessionID == sessionid).Include(o => o.SessionGroups).FirstOrDefault();
             }
         }
 
@@ -35,8 +34,7 @@ namespace RegisterService
         {
             using (RegisterContext context = new RegisterContext())
             {
-                var item = context.Registers.Where(o => o.RegID == regid).FirstOrDefault();
-                return item;
+                return context.Registers.Where(o => o.RegID == regid).FirstOrDefault();
             }   
         }
 
@@ -44,8 +42,7 @@ namespace RegisterService
         {
             using (RegisterContext context = new RegisterContext())
             {
-                var item = context.Registers.Where(o => o.RegID == regid).Include(o => o.SessionGroup.Session.Activity).FirstOrDefault();
-                return item;
+                return context.Registers.Where(o => o.RegID == regid).Include(o => o.SessionGroup.Session.Activity).FirstOrDefault();
             }   
         }
 

@@ -39,8 +39,7 @@ namespace RegisterService
         {
             using (RegisterContext context = new RegisterContext())
             {
-                var item = context.SessionGroups.Where(o => o.GroupID == groupid).Include(o => o.Session).SingleOrDefault();
-                return item;
+                return context.SessionGroups.Where(o => o.GroupID == groupid).Include(o => o.Session).SingleOrDefault();
             }
         }
     }

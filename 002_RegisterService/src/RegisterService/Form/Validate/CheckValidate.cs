@@ -14,9 +14,7 @@ namespace RegisterService.Form.Validate
 
         public string Validate()
         {
-            string result = "";
-            
-            return result;
+            return "";
         }
     }
 }
