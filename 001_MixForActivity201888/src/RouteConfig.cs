@@ -10,10 +10,10 @@ namespace MixForActivity201888
       routes.IgnoreRoute("{resource}.axd/{*pathInfo}");
 
       routes.MapRoute("Apply", "Apply",
-        new { controller = "Home", action = "Apply", id = System.Web.Mvc.UrlParameter.Optional });
+        new { controller = "Home", action = "Apply", id = UrlParameter.Optional });
 
       routes.MapRoute("Default", "{controller}/{action}/{id}",
-          new { controller = "Home", action = "Apply", id = System.Web.Mvc.UrlParameter.Optional });
+          new { controller = "Home", action = "Apply", id = UrlParameter.Optional });
     } //end method
 
   } //end class

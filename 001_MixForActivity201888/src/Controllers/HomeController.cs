@@ -65,7 +65,7 @@ namespace MixForActivity201888.Controllers
       {
         return Json(new { Status = false, Message = "場次錯誤" });
       }
-      MixForActivity201888.Service.WebMember member = MixForActivity201888.Service.MemberHelper.GetMember();
+      WebMember member = MemberHelper.GetMember();
       //確認是否登入，取出會員資料
       if (member == null)
       {

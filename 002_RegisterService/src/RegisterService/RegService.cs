@@ -99,12 +99,12 @@ namespace RegisterService
         {
             using (RegisterContext context = new RegisterContext())
             {
-                context.Entry(r).State = System.Data.Entity.EntityState.Added;
+                context.Entry(r).State = EntityState.Added;
                 context.SaveChanges();                
 
                 int no = context.Registers.Where(o => o.GroupID == r.GroupID && o.RegID < r.RegID).Count();
                 r.RegNO = r.GroupID.ToString("000") + "-" + (no + 1).ToString("00000");
-                context.Entry(r).State = System.Data.Entity.EntityState.Modified;
+                context.Entry(r).State = EntityState.Modified;
                 context.SaveChanges();
             }
         }
@@ -113,7 +113,7 @@ namespace RegisterService
         {
             using (RegisterContext context = new RegisterContext())
             {
-                context.Entry(r).State = System.Data.Entity.EntityState.Modified;                
+                context.Entry(r).State = EntityState.Modified;                
                 context.SaveChanges();
             }
         }
@@ -133,7 +133,7 @@ namespace RegisterService
                     LogDate = DateTime.Now
                 };
 
-                context.Entry(log).State = System.Data.Entity.EntityState.Added;
+                context.Entry(log).State = EntityState.Added;
                 context.SaveChanges();
             }
             UpdateRegister(r);
