@@ -17,53 +17,53 @@ namespace RegisterService.Helper
             XName xnDataType = "DataType";
             foreach (XElement ele in element.Elements())
             {
-                IFormGenerator o = null;
+                IFormGenerator generator = null;
                 switch (ele.Attributes(xnDataType).First().Value)
                 {
                     case "string":
-                        o = new StringForm(ele);
+                        generator = new StringForm(ele);
                         break;
 
                     case "singleselect":
-                        o = new SingleSelectForm(ele);
+                        generator = new SingleSelectForm(ele);
                         break;
 
                     case "mobile":
-                        o = new MobileForm(ele);
+                        generator = new MobileForm(ele);
                         break;
 
                     case "email":
-                        o = new EMailForm(ele);
+                        generator = new EMailForm(ele);
                         break;
 
                     case "check":
-                        o = new CheckForm(ele);
+                        generator = new CheckForm(ele);
                         break;
 
                     case "date":
-                        o = new DateForm(ele);
+                        generator = new DateForm(ele);
                         break;
 
                     case "multiselect":
-                        o = new MultiSelectForm(ele);
+                        generator = new MultiSelectForm(ele);
                         break;
 
                     case "textarea":
-                        o = new TextAreaForm(ele);
+                        generator = new TextAreaForm(ele);
                         break;
 
                     case "int":
-                        o = new IntForm(ele);
+                        generator = new IntForm(ele);
                         break;
 
                     case "address":
-                        o = new AddressForm(ele);
+                        generator = new AddressForm(ele);
                         break;
                 }
 
-                if (o != null)
+                if (generator != null)
                 {
-                    sb.AppendLine("<div class=\"formfield\" id=\"formfield" + ele.Name + "\">" + o.Generate() + "</div>");
+                    sb.AppendLine("<div class=\"formfield\" id=\"formfield" + ele.Name + "\">" + generator.Generate() + "</div>");
                 }
             }
             return sb.ToString();
